@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class GUI_ScoreEntry : MonoBehaviour {
+
+	public UISprite uiSprite;
+	public UILabel lblName;
+	public UILabel lblScore;
+	public UISprite sprFlag;
+	public UILabel lblPosition;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	public void setFlag(string countryCode)
+	{
+		// The atlas lookup uses the code as given, but the sprite name set is lowercase, so a code
+		// matches only if the atlas has that exact spelling.
+		if(sprFlag.atlas.GetListOfSprites().Contains(countryCode))
+			sprFlag.spriteName = countryCode.ToLower();
+		else sprFlag.spriteName = "unknown";
+	}
+	
+	public void setData(ScoreEntry entry)
+	{
+		lblName.text = entry.name;
+		lblPosition.text = entry.position.ToString() + ".";
+		
+		// The player's own entry is shown in green.
+		if(entry.isYou)lblName.color = Color.green;
+		else lblName.color = Color.white ;
+		
+		lblScore.text = entry.score.ToString();
+		
+		if(!string.IsNullOrEmpty(entry.country))setFlag(entry.country);
+		else sprFlag.spriteName = "unknown";
+		
+		
+	}
+}
