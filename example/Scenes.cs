@@ -194,6 +194,7 @@ public static class Scenes
 		UILabel speed = Label("Speed", car);
 		Add<CarSpeedOnLabel>(speed.gameObject).targetCar = cc;
 		GameObject cam = Go("CarCamera", car, 0, 1.2f, 0.5f);
+		cam.transform.localEulerAngles = new Vector3(10, 0, 0);
 		Add<Camera>(cam);
 		Add<CameraZRotation>(cam).target = car.transform;
 		Engine.MakePrefab(car);
@@ -222,10 +223,10 @@ public static class Scenes
 		int carsLayer = LayerMask.NameToLayer("cars");
 		GameObject road = Go("Road");
 		road.AddComponent<TerrainObj>().saherPoints = new[] { Go("SaherPoint", road, -2, 0.75f, 10).transform, Go("SaherPoint", road, 2, 0.75f, 10).transform };
-		GameObject ground = Go("Ground", road, 0, -0.5f, 0);
+		GameObject ground = Go("Ground", road, 0, -2, 0);
 		ground.tag = "enviroment";
 		ground.layer = LayerMask.NameToLayer("ground");
-		Box(ground, 12, 1, 50);
+		Box(ground, 12, 4, 50);
 		foreach (float x in new[] { -7f, 7f })
 		{
 			GameObject bounds = Go("OuterBounds", road, x, 1, 0);

@@ -259,7 +259,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); scenes.Clear();
 			_pendingLevel = null; _fixedTime = 0; Physics.Clear();
-			Time.timeScale = 1; Time.time = 0; Time.deltaTime = 0;
+			Time.timeScale = 1; Time.time = Time.deltaTime = 0;
 			Input.Clear(); Application.isEditor = false;
 		}
 
@@ -403,6 +403,7 @@ namespace UnityEngine
 		/// <summary>Runs one frame of 1/60 s.</summary>
 		public static void Frame()
 		{
+			Time.frameCount++;
 			for (bool again = true; again;)
 			{
 				again = false;

@@ -111,9 +111,10 @@ namespace UnityEngine
 			float yaw = forward * (float)Math.Tan(steer * Mathf.Deg2Rad) / WheelBase * dt * Mathf.Rad2Deg;
 			if (yaw != 0)
 			{
-				Quaternion turn = Quaternion.AngleAxis(yaw, t.up);
+				Quaternion turn = Quaternion.AngleAxis(yaw, Vector3.up);
 				t.rotation = turn * t.rotation;
 				b.velocity = turn * b.velocity;
+				b.angularVelocity = turn * b.angularVelocity;
 			}
 			float speed = b.velocity.magnitude;
 			if (brake > 0 && speed > 0) b.velocity = b.velocity * (Math.Max(0, speed - brake / b.mass * dt) / speed);

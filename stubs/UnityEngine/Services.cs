@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float timeScale = 1;
 		public static float unscaledDeltaTime { get { return Engine.Step; } }
+		public static int frameCount { get; internal set; }
 	}
 
 	public enum KeyCode
@@ -182,13 +183,14 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 	}
 
-	/// <summary>Posts the form at once (the frame loop runs on simulated time), so it is done when made.</summary>
+	/// <summary>Posts the form at once (the frame loop runs on simulated time); it counts as done from the next frame on.</summary>
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+		readonly int _frame = Time.frameCount;
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get; private set; }
+		public bool isDone { get { return Time.frameCount > _frame; } }
 
 		public WWW(string url, WWWForm form)
 		{
@@ -200,7 +202,6 @@ namespace UnityEngine
 				if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
 			}
 			catch (Exception e) { error = (e.InnerException ?? e).Message; }
-			isDone = true;
 		}
 		public void Dispose() { }
 	}
