@@ -52,6 +52,7 @@ public class UIButton : MonoBehaviour
 public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
+	/// <summary>The toggles of a group are its siblings with the same group number.</summary>
 	public int group;
 	public List<Action> onChange = new List<Action>();
 	bool _value;

@@ -107,6 +107,7 @@ namespace UnityEngine
 				brake += w.brakeTorque;
 				if (Math.Abs(w.steerAngle) > Math.Abs(steer)) steer = w.steerAngle;
 			}
+			// the wheels turn the body about the vertical, as on the flat road (no gravity keeps it level)
 			float forward = Vector3.Dot(b.velocity, t.forward);
 			float yaw = forward * (float)Math.Tan(steer * Mathf.Deg2Rad) / WheelBase * dt * Mathf.Rad2Deg;
 			if (yaw != 0)

@@ -145,7 +145,7 @@ namespace UnityEngine
 	}
 
 	public class AudioClip : Object { }
-	public class TextAsset : Object { public string text = ""; }
+	public class TextAsset : Object { }
 	public class Camera : Behaviour { }
 
 	public class AudioSource : Behaviour
