@@ -54,7 +54,7 @@ public static class Host
 			case "wait": Frames(n); break;
 			case "press":
 			case "hold":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1].Split(' ')[0]);
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
 				Input.SetKey(key, true);
 				if (w[0] == "press") Engine.Frame(); else Frames(n);
 				Input.SetKey(key, false);

@@ -92,18 +92,19 @@ namespace UnityEngine
 						if (c is Collider) colliders.Add((Collider)c);
 						if (c is Rigidbody && !((Rigidbody)c).isKinematic) bodies.Add((Rigidbody)c);
 					}
-			foreach (Rigidbody b in bodies) Move(b, colliders, dt);
-			Overlaps(colliders);
+			Rigidbody[] owners = colliders.ConvertAll(c => c.body).ToArray();
+			foreach (Rigidbody b in bodies) Move(b, colliders, owners, dt);
+			Overlaps(colliders, owners);
 		}
 
-		static void Move(Rigidbody b, List<Collider> colliders, float dt)
+		static void Move(Rigidbody b, List<Collider> colliders, Rigidbody[] owners, float dt)
 		{
 			Transform t = b.transform;
 			float brake = 0, steer = 0;
-			foreach (Collider c in colliders)
+			for (int i = 0; i < colliders.Count; i++)
 			{
-				WheelCollider w = c as WheelCollider;
-				if (w == null || w.body != b) continue;
+				WheelCollider w = colliders[i] as WheelCollider;
+				if (w == null || owners[i] != b) continue;
 				brake += w.brakeTorque;
 				if (Math.Abs(w.steerAngle) > Math.Abs(steer)) steer = w.steerAngle;
 			}
@@ -125,17 +126,16 @@ namespace UnityEngine
 			if (spin > 0) t.rotation = Quaternion.AngleAxis(spin * dt * Mathf.Rad2Deg, b.angularVelocity) * t.rotation;
 		}
 
-		static void Overlaps(List<Collider> colliders)
+		static void Overlaps(List<Collider> colliders, Rigidbody[] body)
 		{
 			HashSet<long> now = new HashSet<long>();
 			int n = colliders.Count;
 			Vector3[] min = new Vector3[n], max = new Vector3[n];
-			Rigidbody[] body = new Rigidbody[n];
 			for (int i = 0; i < n; i++)
 			{
 				Collider c = colliders[i];
 				Vector3 mid = c.transform.position + c.center, half = c.size * 0.5f;
-				min[i] = mid - half; max[i] = mid + half; body[i] = c.body;
+				min[i] = mid - half; max[i] = mid + half;
 			}
 			for (int i = 0; i < n; i++)
 				for (int j = i + 1; j < n; j++)
