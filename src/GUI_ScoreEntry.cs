@@ -19,9 +19,8 @@ public class GUI_ScoreEntry : MonoBehaviour {
 	
 	public void setFlag(string countryCode)
 	{
-		// The atlas lookup uses the code as given, but the sprite name set is lowercase, so a code
-		// matches only if the atlas has that exact spelling.
-		if(sprFlag.atlas.GetListOfSprites().Contains(countryCode))
+		// The atlas's sprite names are lowercase, so the code is looked up in lowercase.
+		if(sprFlag.atlas.GetListOfSprites().Contains(countryCode.ToLower()))
 			sprFlag.spriteName = countryCode.ToLower();
 		else sprFlag.spriteName = "unknown";
 	}
