@@ -183,8 +183,8 @@ public class EnviromentController : MonoBehaviour {
 	}
 
 	void killSahers() {
-		GameObject [] as_ = GameObject.FindGameObjectsWithTag("saher");
-		foreach(GameObject a in as_)
+		GameObject [] sahers = GameObject.FindGameObjectsWithTag("saher");
+		foreach(GameObject a in sahers)
 			Destroy(a);
 	}
 }

@@ -77,8 +77,8 @@ public class NPCSpawner : MonoBehaviour {
 	}
 
 	public void killAllNpc() {
-		GameObject[] var = GameObject.FindGameObjectsWithTag("npc");
-		foreach(GameObject g in var) {
+		GameObject[] npcs = GameObject.FindGameObjectsWithTag("npc");
+		foreach(GameObject g in npcs) {
 			Destroy(g);
 		}
 	}

@@ -77,7 +77,7 @@ public class StickerSel : MonoBehaviour {
 		highlighter.transform.position = _stickerItems [_selected].transform.position;
 	}
 
-	void addItem(string strickerName) {
+	void addItem(string stickerName) {
 		GameObject newItemGO = Instantiate (stickerItemPrefab) as GameObject;
 		StickerItem item = newItemGO.transform.GetComponent<StickerItem> ();
 		// The id matches the list index, which onItemClick uses as _selected.
@@ -94,8 +94,8 @@ public class StickerSel : MonoBehaviour {
 		newPos.x = (float)_itemCount * 90;
 		newPos.y = 90;
 		item.transform.localPosition = newPos;
-		item.spr.spriteName = strickerName;
-		newItemGO.name = strickerName;
+		item.spr.spriteName = stickerName;
+		newItemGO.name = stickerName;
 		_stickerItems.Add (item);
 		_itemCount ++;
 	}
