@@ -91,7 +91,7 @@ public class StickerSel : MonoBehaviour {
 		Vector3 newPos = Vector3.zero;
 		// Items sit 90 apart for an 80-wide sprite, leaving a 10 gap; the third item (index 2) is
 		// at x 180.
-		newPos.x = (float)_itemCount * 90;
+		newPos.x = _itemCount * 90;
 		newPos.y = 90;
 		item.transform.localPosition = newPos;
 		item.spr.spriteName = stickerName;
